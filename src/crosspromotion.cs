@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Collections;
+ 
+using UnityEngine.UI;
+
+public class crosspromotion : MonoBehaviour {
+	public static string holstartszene = "";
+	private string openurlstorelink = "";
+	public static Texture imagex;
+	public void openstore () {
+		string nurtmp = WWW.UnEscapeURL(openurlstorelink);
+							        Application.OpenURL(WWW.UnEscapeURL("market://details?id=" + nurtmp));
+							        print(nurtmp);
+				}
+	public void Awake () {
+		DontDestroyOnLoad(transform.parent.gameObject);
+	}
+	
+	public void Update () {
+	if (holstartszene == "" || Application.loadedLevelName == holstartszene) gameObject.active = true;
+								else gameObject.active = false;
+	}	
+
+	public IEnumerator Start () {
+	RawImage ri = (RawImage)GetComponent("RawImage");
+
+int hal = 0;
+			Color ricolor = ri.color;
+  			ricolor.a = hal;
+  			ri.color = ricolor;
+  			
+  			if (!imagex) {
+				WWW wwwu = new WWW("http://crosspromo.example/android/icondata/com.altevia.ptpursuit");
+				yield return wwwu;
+				openurlstorelink = wwwu.text;
+				holstartszene = Application.loadedLevelName;
+				
+				WWW Pimage2 = new WWW("http://crosspromo.example/android/icon");
+        yield return Pimage2;
+    
+        imagex = Pimage2.texture;
+        
+        if (!string.IsNullOrEmpty(Pimage2.error)) Destroy(gameObject);
+			ri.texture = imagex;
+			int hal2 = 1;
+			Color ricolor2 = ri.color;
+  			ricolor2.a = hal2;
+  			ri.color = ricolor2;
+      } else {
+      	ri.texture = imagex;
+      	int hal4 = 1;
+			Color ricolor4 = ri.color;
+  			ricolor4.a = hal4;
+  			ri.color = ricolor4;
+      }
+	}
+	
+	public void Main() {}
+}
