@@ -207,7 +207,7 @@ public class checkpoint : MonoBehaviour {
 		
 		print(900*randomBoolean()*randomBoolean2());
 		
-		int checkcarposrnd = Random.Range(1,2+6);
+		int checkcarposrnd = Random.Range(1,9);
 		float checkcarpos = 0;
 		if (checkcarposrnd == 1) checkcarpos = 608.2f;
 		if (checkcarposrnd == 2) checkcarpos = 605.33f;
