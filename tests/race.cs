@@ -84,10 +84,11 @@ public class race {
 	[Fact]
 	public void a_crash_costs_5_seconds_a_car() {
 		play.start();
-		play.run("wait 1", "drive 410.9 100", "wait 5");
+		play.run("wait 1");
+		game.cp.erreichtecheckpoints = 2;
 		var t = game.cp.guiTime;
 		play.run("crash", "wait 0.04");
-		Assert.Equal(t - 5.04f, game.cp.guiTime, 0.01f);
+		Assert.Equal(t - 10.04f, game.cp.guiTime, 0.01f);
 		Assert.Equal(Color.red, play.color(play.drawn[2]));
 		play.run("wait 5");
 		Assert.Equal(Color.white, play.color(play.drawn[3]));

@@ -92,36 +92,36 @@ namespace UnityEngine {
 		internal static List<(MonoBehaviour b, IEnumerator e, float t, int f)> routines = new();
 		static HashSet<(Collider, Collider)> touching = new();
 
-		static List<MonoBehaviour> behaviours() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToList();
-		static bool live(MonoBehaviour b) => b.started && b.gameObject.activeInHierarchy;
+		static List<T> live<T>() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToList();
+		static bool due(MonoBehaviour b) => b.started && b.gameObject.activeInHierarchy;
 
 		public static void frame(float dt) {
 			Time.frameCount++;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
-			foreach (var b in behaviours()) if (!b.started) {
+			foreach (var b in live<MonoBehaviour>()) if (!b.started) {
 				b.started = true;
 				if (b.call("Start") is IEnumerator e) b.StartCoroutine(e);
 			}
-			var cs = GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Collider>()).ToList();
+			var cs = live<Collider>();
 			foreach (var a in cs) foreach (var o in cs) if (a != o) {
 				if (Vector3.Distance(a.transform.position, o.transform.position) >= 2) touching.Remove((a, o));
 				else if (touching.Add((a, o))) foreach (var b in a.gameObject.comps.OfType<MonoBehaviour>()) b.call("OnTriggerEnter", o);
 			}
-			foreach (var b in behaviours()) if (live(b)) b.call("Update");
+			foreach (var b in live<MonoBehaviour>()) if (due(b)) b.call("Update");
 			for (int i = 0; i < invokes.Count; i++) {
 				var v = invokes[i];
-				if (!live(v.b) || v.t > Time.time) continue;
+				if (!due(v.b) || v.t > Time.time) continue;
 				invokes[i] = (v.b, v.m, v.t + v.r, v.r);
 				v.b.call(v.m);
 			}
-			foreach (var c in routines.ToList()) if (live(c.b) && c.f < Time.frameCount && c.t <= Time.time) {
+			foreach (var c in routines.ToList()) if (due(c.b) && c.f < Time.frameCount && c.t <= Time.time) {
 				routines.Remove(c);
 				c.b.StartCoroutine(c.e);
 			}
 			GUI.drawn.Clear();
-			foreach (var b in behaviours()) if (live(b)) b.call("OnGUI");
+			foreach (var b in live<MonoBehaviour>()) if (due(b)) b.call("OnGUI");
 			GameObject.all.RemoveAll(g => g.dead);
 			invokes.RemoveAll(v => v.b.gameObject.dead);
 			routines.RemoveAll(c => c.b.gameObject.dead);
