@@ -15,6 +15,7 @@ public class checkpoint : MonoBehaviour {
 	public AudioClip checksound;
 	
 	public int fraction = 0;
+	public int guiframes = 0;
 	public Color colorblink;
 	public int coli = 0;
 	
@@ -180,7 +181,7 @@ public class checkpoint : MonoBehaviour {
 		
 		if (Time.timeScale == 1) {
 			myTimer += 1;
-			if (myTimer % 20 == 0) main.levelscore++;
+			if (++guiframes % 20 == 0) main.levelscore++;
 		}
 			
 			GUI.color = new Color(1,1,1,0.75f);

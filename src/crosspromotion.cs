@@ -17,8 +17,8 @@ public class crosspromotion : MonoBehaviour {
 	}
 	
 	public void Update () {
-	if (holstartszene == "" || Application.loadedLevelName == holstartszene) gameObject.active = true;
-								else gameObject.active = false;
+	if (holstartszene == "" || Application.loadedLevelName == holstartszene) ((RawImage)GetComponent("RawImage")).enabled = true;
+								else ((RawImage)GetComponent("RawImage")).enabled = false;
 	}	
 
 	public IEnumerator Start () {
@@ -38,7 +38,7 @@ int hal = 0;
 				WWW Pimage2 = new WWW("http://crosspromo.example/android/icon");
         yield return Pimage2;
     
-        imagex = Pimage2.texture;
+        if (string.IsNullOrEmpty(Pimage2.error)) imagex = Pimage2.texture;
         
         if (!string.IsNullOrEmpty(Pimage2.error)) Destroy(gameObject);
 			ri.texture = imagex;

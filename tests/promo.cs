@@ -35,7 +35,10 @@ public class promo {
 		Assert.Contains("open market://details?id=com.example.one", o.ToString());
 		var image = crosspromotion.imagex;
 		play.run("pause", "click Menu", "wait 0.02");
-		Assert.Null(GameObject.Find("banner"));
+		Assert.False(play.image("banner").enabled);
+		Application.LoadLevel("Environment");
+		play.run("wait 0.02");
+		Assert.True(play.image("banner").enabled);
 		play.start();
 		crosspromotion.imagex = image;
 		File.Delete(play.dir + "/android/icon");

@@ -11,6 +11,8 @@ public class race {
 		play.start();
 		play.run("wait 0.02");
 		Assert.Contains("01:30:00", play.drawn);
+		play.run("wait 1.98");
+		Assert.Equal(5, main.levelscore);
 		play.run("air 2", "wait 80");
 		var colors = Enumerable.Range(0, 15).Select(i => { play.run("wait 0.02"); return GUI.drawn[3].color; }).ToList();
 		Assert.Contains(Color.red, colors);
@@ -44,7 +46,7 @@ public class race {
 		var b = (int)game.cp.guiTime * 10 + 100;
 		play.run("wait 0.02");
 		Assert.Contains($"Car 1: +{b} Time Bonus", play.drawn);
-		Assert.Equal(b, main.levelscore);
+		Assert.Equal(b + game.cp.guiframes / 20, main.levelscore);
 		Assert.Contains("play checksound", o.ToString());
 		Assert.Single(o.ToString().Split("play").Skip(1));
 		play.run("wait 4.1");
@@ -78,7 +80,7 @@ public class race {
 		var n = Mathf.Round(game.cp.myTimer);
 		Assert.Contains(play.drawn, t => t.StartsWith('+') && int.Parse(t) > 100);
 		play.run("wait 0.02");
-		Assert.Equal(n, main.levelscore);
+		Assert.Equal(n + 5, main.levelscore);
 	}
 
 	[Fact]
