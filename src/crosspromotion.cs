@@ -38,9 +38,9 @@ int hal = 0;
 				WWW Pimage2 = new WWW("http://crosspromo.example/android/icon");
         yield return Pimage2;
     
-        if (string.IsNullOrEmpty(Pimage2.error)) imagex = Pimage2.texture;
         
         if (!string.IsNullOrEmpty(Pimage2.error)) Destroy(gameObject);
+        else imagex = Pimage2.texture;
 			ri.texture = imagex;
 			int hal2 = 1;
 			Color ricolor2 = ri.color;
