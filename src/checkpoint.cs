@@ -256,6 +256,4 @@ public class checkpoint : MonoBehaviour {
 			return 1;
 		}
 	}
-	
-	public void Main () {}
 }

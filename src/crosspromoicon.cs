@@ -78,6 +78,4 @@ public class crosspromoicon : MonoBehaviour {
 	public void moregames () {
 		Application.OpenURL(PlayerPrefs.GetString("crosspromourlALTEVIAmoregames"));
 	}
-	
-	public void Main() {}
 }

@@ -54,6 +54,4 @@ int hal = 0;
   			ri.color = ricolor4;
       }
 	}
-	
-	public void Main() {}
 }
