@@ -24,9 +24,8 @@ public class crosspromotion : MonoBehaviour {
 	public IEnumerator Start () {
 	RawImage ri = (RawImage)GetComponent("RawImage");
 
-int hal = 0;
 			Color ricolor = ri.color;
-  			ricolor.a = hal;
+  			ricolor.a = 0;
   			ri.color = ricolor;
   			
   			if (!imagex) {
@@ -42,15 +41,13 @@ int hal = 0;
         if (!string.IsNullOrEmpty(Pimage2.error)) Destroy(gameObject);
         else imagex = Pimage2.texture;
 			ri.texture = imagex;
-			int hal2 = 1;
 			Color ricolor2 = ri.color;
-  			ricolor2.a = hal2;
+  			ricolor2.a = 1;
   			ri.color = ricolor2;
       } else {
       	ri.texture = imagex;
-      	int hal4 = 1;
 			Color ricolor4 = ri.color;
-  			ricolor4.a = hal4;
+  			ricolor4.a = 1;
   			ri.color = ricolor4;
       }
 	}
