@@ -15,8 +15,7 @@ public class crosspromoicon : MonoBehaviour {
         
 			yield return www;
 			if (string.IsNullOrEmpty(www.error) && www.text != string.Empty) {
-				string temptexts = www.text;
-				string[] splitinfo = temptexts.Split(";"[0]);
+				string[] splitinfo = www.text.Split(';');
 				
 					var geneanz = (splitinfo.Length-1)/2;
 					
@@ -30,8 +29,7 @@ public class crosspromoicon : MonoBehaviour {
         
 			yield return www2;
 			if (string.IsNullOrEmpty(www2.error)) {
-						var go = new GameObject("_tmp.crosspromoimgALTEVIA").AddComponent(typeof(UnityEngine.UI.RawImage));
-				       RawImage image = (RawImage)go;
+				       RawImage image = (RawImage)new GameObject("_tmp.crosspromoimgALTEVIA").AddComponent(typeof(RawImage));
 				       image.texture = www2.texture;
 					DontDestroyOnLoad(image.gameObject);
 					
