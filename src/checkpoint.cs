@@ -6,7 +6,7 @@ public class checkpoint : MonoBehaviour {
 	public int erreichtecheckpoints;
 	public Font font1;
 	public float myTimer = 0.0f;
-	private float myTimer2 = 0.0f;
+	private float penaltyTimer = 0.0f;
 	public string guitexttimer;
 	public float posit = 0.0f;
 	public float startTime = 0.0f;
@@ -101,14 +101,14 @@ public class checkpoint : MonoBehaviour {
 		GUI.skin.label.alignment = TextAnchor.UpperCenter;
 		GUI.skin.label.normal.textColor = Color.black;
 		
-		if (main.zeitverlust == 1 && myTimer2 <= 0) {
-			myTimer2 = 5;
+		if (main.zeitverlust == 1 && penaltyTimer <= 0) {
+			penaltyTimer = 5;
 			main.zeitverlust = 0;
 			startTime -= 5 * erreichtecheckpoints;
 		}
 		
-		if (myTimer2 >= 0) {
-			myTimer2 -= Time.deltaTime;
+		if (penaltyTimer >= 0) {
+			penaltyTimer -= Time.deltaTime;
 			
 			GUI.skin.label.normal.textColor = Color.red;
 		} else {
@@ -165,7 +165,7 @@ public class checkpoint : MonoBehaviour {
 		}
 		
 		
-		if (main.isGrounded == 0 && myTimer2 <= 0) {	
+		if (main.isGrounded == 0 && penaltyTimer <= 0) {	
 				myTimer += Time.deltaTime*77;
 				
 				if (myTimer > 100) {
