@@ -203,10 +203,10 @@ public class checkpoint : MonoBehaviour {
 	
 	public IEnumerator deactivate () {
 		Instantiate(explosion, transform.parent.position, Quaternion.identity);
-		if (erreichtecheckpoints > 0) transform.parent.position = new Vector3(transform.parent.position.x, transform.parent.position.y, transform.parent.position.z + 600*randomBoolean()*randomBoolean2());
-		else transform.parent.position = new Vector3(transform.parent.position.x, transform.parent.position.y, transform.parent.position.z + 600*randomBoolean()*randomBoolean2());
+		if (erreichtecheckpoints > 0) transform.parent.position = new Vector3(transform.parent.position.x, transform.parent.position.y, transform.parent.position.z + 600*randomSign()*distanceFactor());
+		else transform.parent.position = new Vector3(transform.parent.position.x, transform.parent.position.y, transform.parent.position.z + 600*randomSign()*distanceFactor());
 		
-		print(900*randomBoolean()*randomBoolean2());
+		print(900*randomSign()*distanceFactor());
 		
 		int checkcarposrnd = Random.Range(1,9);
 		float checkcarpos = 0;
@@ -235,7 +235,7 @@ public class checkpoint : MonoBehaviour {
 		erreichtecheckpoints++;
 	}
 
-	public int randomBoolean() {
+	public int randomSign() {
 		if (Random.value >= 0.2f) { 
 			return 1;
 			}
@@ -244,7 +244,7 @@ public class checkpoint : MonoBehaviour {
 			}
 	}
 	
-	public int randomBoolean2 ()
+	public int distanceFactor ()
 	{
 		if (erreichtecheckpoints >= 3)
 		{
